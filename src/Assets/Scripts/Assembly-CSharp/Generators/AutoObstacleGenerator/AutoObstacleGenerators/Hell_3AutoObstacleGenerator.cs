@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Hell_3AutoObstacleGenerator : IAutoObstacleGenerator
+{
+    public List<RoomChunk> GenerateObstacles(List<RoomChunk> originalChunks)
+    {
+        List<RoomChunk> list = originalChunks;
+        char value = 'a';
+
+        for (int i = 0; i < list.Count; i++)
+        {
+            List<int> emptySpaces = GetEmptySpaces(i, list);
+
+            if (emptySpaces.Count > 0)
+            {
+                int index = Random.Range(0, emptySpaces.Count);
+                list[i].roomChunks.SetTile(value, emptySpaces[index]);
+            }
+        }
+
+        return list;
+    }
+
+    public List<int> GetEmptySpaces(int roomNumber, List<RoomChunk> chunks)
+    {
+        List<int> list = new List<int>();
+        int x = 0, y = 0;
+
+        for (int i = 0; i < chunks[roomNumber].roomChunks.matrix.Length; i++)
+        {
+            chunks[roomNumber].roomChunks.ConvertIndexToPosition(i, out x, out y);
+
+            if (y + 1 < chunks[roomNumber].roomChunks.height && chunks[roomNumber].roomChunks.GetTile(x, y + 1) == '1' && chunks[roomNumber].roomChunks.GetTile(x, y) == '-')
+            {
+                list.Add(i);
+            }
+        }
+
+        return list;
+    }
+}

@@ -1,0 +1,235 @@
+using System;
+using UnityEngine;
+
+public class CollisionSolver
+{
+    public bool useScaled;
+
+    public float timeStep
+    {
+        get
+        {
+            return (!useScaled) ? StateDispatcher.timeStep : StateDispatcher.scaledtimeStep;
+        }
+    }
+
+    public tk2dTileMap tilemap
+    {
+        get
+        {
+            return StateDispatcher.gameLoop.tilemap;
+        }
+    }
+
+    public void HandleHorizontalTilemapCollision(Transform transform, BoxCollisionMask collisionBox, Vector3 velocity, out float horizontalDisplacement, ref TouchContacts contactPoints)
+    {
+        horizontalDisplacement = 0f;
+        Vector3 position = Vector3.zero;
+        Rect worldTile = default(Rect);
+        int pointCount = 4;
+        float deltaY = collisionBox.size.x / pointCount;
+        float num = collisionBox.size.y * 0.3f;
+        float num2 = velocity.x * timeStep;
+        int num3, num4;
+        tilemap.GetTileAtPosition(transform.position, out num3, out num4);
+
+        for (int i = 0; i < pointCount; i++)
+        {
+            position.y = Mathf.Clamp(collisionBox.rectangleCollider.y + deltaY * i, collisionBox.rectangleCollider.y + num, collisionBox.rectangleCollider.y + collisionBox.size.y - num);
+            position.x = collisionBox.rectangleCollider.xMin + num2;
+
+            int tileIdAtPosition = tilemap.GetTileIdAtPosition(position, 0);
+
+            if (tileIdAtPosition > -1)
+            {
+                int tileX, tileY;
+                tilemap.GetTileAtPosition(position, out tileX, out tileY);
+
+                if (tileY == num4)
+                {
+                    Vector3 tilePosition = tilemap.GetTilePosition(tileX, tileY);
+                    worldTile.Set(tilePosition.x, tilePosition.y, 16f, 16f);
+
+                    horizontalDisplacement = worldTile.xMax - collisionBox.rectangleCollider.xMin;
+                    contactPoints.left = true;
+
+                    return;
+                }
+            }
+
+            position.x = collisionBox.rectangleCollider.xMax + num2;
+            tileIdAtPosition = tilemap.GetTileIdAtPosition(position, 0);
+
+            if (tileIdAtPosition > -1)
+            {
+                int tileX2, tileY2;
+                tilemap.GetTileAtPosition(position, out tileX2, out tileY2);
+
+                if (tileY2 == num4)
+                {
+                    Vector3 tilePosition2 = tilemap.GetTilePosition(tileX2, tileY2);
+                    worldTile.Set(tilePosition2.x, tilePosition2.y, 16f, 16f);
+
+                    horizontalDisplacement = -(collisionBox.rectangleCollider.xMax - worldTile.xMin);
+                    contactPoints.right = true;
+
+                    return;
+                }
+            }
+        }
+    }
+
+    public void HandleVerticalTilemapCollision(Transform transform, BoxCollisionMask collisionBox, Vector3 velocity, out float verticalDisplacement, ref TouchContacts contactPoints)
+    {
+        verticalDisplacement = 0f;
+        Vector3 position = Vector3.zero;
+        Rect worldTile = default(Rect);
+        int num = 5;
+        float deltaX = collisionBox.size.x / num;
+        float num2 = collisionBox.size.x * 0.3f;
+        float num3 = collisionBox.rectangleCollider.yMin + collisionBox.rectangleCollider.size.y * 0.5f;
+        float num4 = velocity.y * timeStep;
+        int num5, num6;
+
+        tilemap.GetTileAtPosition(transform.position, out num5, out num6);
+
+        for (int i = 0; i < num; i++)
+        {
+            position.x = Mathf.Clamp(collisionBox.rectangleCollider.xMin + deltaX * i, collisionBox.rectangleCollider.xMin + num2, collisionBox.rectangleCollider.xMax - num2);
+
+            int pointCount = 6;
+            float deltaY = collisionBox.rectangleCollider.size.y * 0.5f / pointCount;
+
+            for (int j = 0; j < pointCount; j++)
+            {
+                position.y = num3 - deltaY * j;
+
+                int tileIdAtPosition = tilemap.GetTileIdAtPosition(position, 0);
+
+                if (tileIdAtPosition > -1)
+                {
+                    int tileX, tileY;
+                    tilemap.GetTileAtPosition(position, out tileX, out tileY);
+
+                    if (tileX == num5)
+                    {
+                        Vector3 tilePosition = tilemap.GetTilePosition(tileX, tileY);
+                        worldTile.Set(tilePosition.x, tilePosition.y, 16f, 16f);
+                        verticalDisplacement = worldTile.yMax - collisionBox.rectangleCollider.yMin;
+                        contactPoints.down = true;
+
+                        return;
+                    }
+                }
+            }
+
+            deltaY = (collisionBox.rectangleCollider.yMax - num3) / pointCount;
+
+            for (int k = 0; k < pointCount; k++)
+            {
+                position.y = num3 + deltaY * k;
+
+                int tileIdAtPosition2 = tilemap.GetTileIdAtPosition(position, 0);
+
+                if (tileIdAtPosition2 > -1)
+                {
+                    int tileX2, tileY2;
+                    tilemap.GetTileAtPosition(position, out tileX2, out tileY2);
+
+                    if (tileX2 == num5)
+                    {
+                        Vector3 tilePosition2 = tilemap.GetTilePosition(tileX2, tileY2);
+                        worldTile.Set(tilePosition2.x, tilePosition2.y, 16f, 16f);
+                        verticalDisplacement = -(collisionBox.rectangleCollider.yMax - worldTile.yMin);
+                        contactPoints.up = true;
+
+                        return;
+                    }
+                }
+            }
+        }
+    }
+
+    public void HandleTouchWalls(Transform transform, BoxCollisionMask collisionBox, Vector3 velocity, ref TouchContacts contactPoints)
+    {
+        Vector3 position = Vector3.zero;
+        Rect worldTile = default(Rect);
+        int pointCount = 4;
+        float deltaY = collisionBox.size.x / pointCount;
+        float num = collisionBox.size.y * 0.3f;
+        float num2 = velocity.x * timeStep;
+        int num3, num4;
+        tilemap.GetTileAtPosition(transform.position, out num3, out num4);
+
+        for (int i = 0; i < pointCount; i++)
+        {
+            position.y = Mathf.Clamp(collisionBox.rectangleCollider.y + deltaY * i, collisionBox.rectangleCollider.y + num, collisionBox.rectangleCollider.y + collisionBox.size.y - num);
+            position.x = collisionBox.rectangleCollider.xMin + num2;
+
+            int tileIdAtPosition = tilemap.GetTileIdAtPosition(position, 0);
+
+            if (tileIdAtPosition > -1)
+            {
+                int tileX, tileY;
+                tilemap.GetTileAtPosition(position, out tileX, out tileY);
+
+                if (tileY == num4)
+                {
+                    Vector3 tilePosition = tilemap.GetTilePosition(tileX, tileY);
+                    worldTile.Set(tilePosition.x, tilePosition.y, 16f, 16f);
+                    contactPoints.left = true;
+                    contactPoints.canGrabWall = true;
+                    return;
+                }
+            }
+
+            position.x = collisionBox.rectangleCollider.xMax + num2;
+            tileIdAtPosition = tilemap.GetTileIdAtPosition(position, 0);
+
+            if (tileIdAtPosition > -1)
+            {
+                int tileX2, tileY2;
+                tilemap.GetTileAtPosition(position, out tileX2, out tileY2);
+
+                if (tileY2 == num4)
+                {
+                    Vector3 tilePosition2 = tilemap.GetTilePosition(tileX2, tileY2);
+                    worldTile.Set(tilePosition2.x, tilePosition2.y, 16f, 16f);
+                    contactPoints.right = true;
+                    contactPoints.canGrabWall = true;
+
+                    return;
+                }
+            }
+        }
+    }
+
+    public bool LineIntersectsLine(Vector3 l1p1, Vector3 l1p2, Vector3 l2p1, Vector3 l2p2)
+    {
+        float num = (l1p1.y - l2p1.y) * (l2p2.x - l2p1.x) - (l1p1.x - l2p1.x) * (l2p2.y - l2p1.y);
+        float num2 = (l1p2.x - l1p1.x) * (l2p2.y - l2p1.y) - (l1p2.y - l1p1.y) * (l2p2.x - l2p1.x);
+
+        if (num2 == 0f)
+        {
+            return false;
+        }
+
+        float num3 = num / num2;
+
+        num = (l1p1.y - l2p1.y) * (l1p2.x - l1p1.x) - (l1p1.x - l2p1.x) * (l1p2.y - l1p1.y);
+
+        float num4 = num / num2;
+
+        if (num3 < 0f || num3 > 1f || num4 < 0f || num4 > 1f)
+        {
+            return false;
+        }
+
+        return true;
+    }
+
+    public bool LineIntersectsRect(Vector3 p1, Vector3 p2, Rect r)
+    {
+        return this.LineIntersectsLine(p1, p2, new Vector3(r.xMin, r.yMin), new Vector3(r.xMax, r.yMin)) || this.LineIntersectsLine(p1, p2, new Vector3(r.xMax, r.yMin), new Vector3(r.xMax, r.yMax)) || this.LineIntersectsLine(p1, p2, new Vector3(r.xMax, r.yMax), new Vector3(r.xMin, r.yMax)) || this.LineIntersectsLine(p1, p2, new Vector3(r.xMin, r.yMax), new Vector3(r.xMin, r.yMin)) || (r.Contains(p1) && r.Contains(p2));
+    }
+}
