@@ -293,7 +293,7 @@ public class BaseAreaGenerator
         for (int i = 0; i < tHeight; i++)
         {
             roomChunks[0].roomChunks.SetTile('1', 0, i);
-            roomChunks[roomChunks.Count - 1].roomChunks.SetTile('1', tHeight - 1, i);
+            roomChunks[roomChunks.Count - 1].roomChunks.SetTile('1', tWidth - 1, i);
         }
     }
 
