@@ -52,7 +52,7 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        public string tag = "Untagged";
+        public string tag;
         public List<Component> components = new List<Component>();
         public Transform transform;
 
@@ -113,8 +113,8 @@ namespace UnityEngine
     public class SpriteRenderer : Component
     {
         public Vector2 size;
-        public Color color = new Color(1f, 1f, 1f, 1f);
-        public string sortingLayerName = "Default";
+        public Color color;
+        public string sortingLayerName;
         public int sortingOrder;
     }
 
