@@ -37,12 +37,11 @@ namespace UnityEngine
         {
             foreach (GameObject gameObject in Engine.scene)
             {
-                foreach (Component component in gameObject.components)
+                Component component = gameObject.GetComponent(typeof(T));
+
+                if (component != null)
                 {
-                    if (component is T found)
-                    {
-                        return found;
-                    }
+                    return (T)(object)component;
                 }
             }
 
