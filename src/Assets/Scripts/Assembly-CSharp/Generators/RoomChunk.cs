@@ -22,6 +22,8 @@ public class RoomChunk
 
     public RoomChunk(int _x, int _y, int _width, int _height)
     {
+        x = _x;
+        y = _y;
         roomChunks = new CharTileMatrix(_width, _height);
     }
 }
