@@ -93,9 +93,9 @@ public class BaseAreaGenerator
         roomChunks = InitChunks();
 
         string[] templatesN = templates.text.Split(new char[] { '.' }, System.StringSplitOptions.RemoveEmptyEntries);
-        string[] templatesN2 = enemyTemplates.text.Split(new char[] { '.' }, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] enemyTemplatesN = enemyTemplates.text.Split(new char[] { '.' }, System.StringSplitOptions.RemoveEmptyEntries);
 
-        GenerateChunksEx(emptyPercent, templatesN, templatesN2);
+        GenerateChunksEx(emptyPercent, templatesN, enemyTemplatesN);
         AddPlayer(invertP);
 
         for (int i = 0; i < roomChunks.Count; i++)
@@ -166,8 +166,8 @@ public class BaseAreaGenerator
 
     public void GenerateChunks(string[] templatesN)
     {
-        int num = Random.Range(0, templatesN.Length);
-        string text = templatesN[num];
+        int templateIndex = Random.Range(0, templatesN.Length);
+        string template = templatesN[templateIndex];
 
         for (int i = 0; i < wWidth; i++)
         {
@@ -177,23 +177,22 @@ public class BaseAreaGenerator
 
                 roomChunk.x = i;
                 roomChunk.y = j;
-                text = RemoveLineEndings(text);
-                roomChunk.roomChunks = CharTileMatrix.ConvertStringToMatrix(tWidth, tHeight, text);
+                template = RemoveLineEndings(template);
+                roomChunk.roomChunks = CharTileMatrix.ConvertStringToMatrix(tWidth, tHeight, template);
 
                 roomChunks.Add(roomChunk);
 
-                num = Random.Range(0, templatesN.Length);
-                text = templatesN[num];
+                templateIndex = Random.Range(0, templatesN.Length);
+                template = templatesN[templateIndex];
             }
         }
     }
 
     public void GenerateChunksEx(float emptyPercent, string[] emptyTemplates, string[] enemyTemplates)
     {
-        int[] array = new int[wWidth * wHeight];
-        int num = Mathf.CeilToInt(wWidth * wHeight * emptyPercent);
-        int num2 = Random.Range(0, emptyTemplates.Length);
-        string text = emptyTemplates[num2];
+        int emptyRoomsLeft = Mathf.CeilToInt(wWidth * wHeight * emptyPercent);
+        int templateIndex = Random.Range(0, emptyTemplates.Length);
+        string template = emptyTemplates[templateIndex];
 
         for (int i = 0; i < wWidth; i++)
         {
@@ -201,30 +200,30 @@ public class BaseAreaGenerator
             {
                 if (i == 0 && j == 0)
                 {
-                    num2 = Random.Range(0, emptyTemplates.Length);
-                    text = emptyTemplates[num2];
-                    num--;
+                    templateIndex = Random.Range(0, emptyTemplates.Length);
+                    template = emptyTemplates[templateIndex];
+                    emptyRoomsLeft--;
                 }
-                else if (num > 0 && Random.Range(0f, 1f) > 0.5f)
+                else if (emptyRoomsLeft > 0 && Random.Range(0f, 1f) > 0.5f)
                 {
-                    num2 = Random.Range(0, emptyTemplates.Length);
-                    text = emptyTemplates[num2];
-                    num--;
+                    templateIndex = Random.Range(0, emptyTemplates.Length);
+                    template = emptyTemplates[templateIndex];
+                    emptyRoomsLeft--;
                 }
                 else
                 {
-                    num2 = Random.Range(0, enemyTemplates.Length);
-                    text = enemyTemplates[num2];
+                    templateIndex = Random.Range(0, enemyTemplates.Length);
+                    template = enemyTemplates[templateIndex];
                 }
 
                 RoomChunk roomChunk = new RoomChunk(i, j, tWidth, tHeight);
 
                 roomChunk.x = i;
                 roomChunk.y = j;
-                text = RemoveLineEndings(text);
+                template = RemoveLineEndings(template);
 
-                Debug.Log(num2);
-                roomChunk.roomChunks = CharTileMatrix.ConvertStringToMatrix(tWidth, tHeight, text);
+                Debug.Log(templateIndex);
+                roomChunk.roomChunks = CharTileMatrix.ConvertStringToMatrix(tWidth, tHeight, template);
                 roomChunks.Add(roomChunk);
             }
         }
@@ -305,16 +304,16 @@ public class BaseAreaGenerator
         }
     }
 
-    public void PlaceObjectOnGround(int ctM, char cObject)
+    public void PlaceObjectOnGround(int room, char cObject)
     {
         int _x = 0, _y = 0;
         List<int> list = new List<int>();
 
-        for (int i = 0; i < roomChunks[ctM].roomChunks.matrix.Length; i++)
+        for (int i = 0; i < roomChunks[room].roomChunks.matrix.Length; i++)
         {
-            roomChunks[ctM].roomChunks.ConvertIndexToPosition(i, out _x, out _y);
+            roomChunks[room].roomChunks.ConvertIndexToPosition(i, out _x, out _y);
 
-            if (_y + 1 < roomChunks[ctM].roomChunks.height && roomChunks[ctM].roomChunks.GetTile(_x, _y + 1) == '1' && roomChunks[ctM].roomChunks.GetTile(_x, _y) == '-')
+            if (_y + 1 < roomChunks[room].roomChunks.height && roomChunks[room].roomChunks.GetTile(_x, _y + 1) == '1' && roomChunks[room].roomChunks.GetTile(_x, _y) == '-')
             {
                 list.Add(i);
             }
@@ -323,7 +322,7 @@ public class BaseAreaGenerator
         if (list.Count > 0)
         {
             int index = Random.Range(0, list.Count);
-            roomChunks[ctM].roomChunks.SetTile(cObject, list[index]);
+            roomChunks[room].roomChunks.SetTile(cObject, list[index]);
         }
     }
 
@@ -338,20 +337,20 @@ public class BaseAreaGenerator
 
             if (!tile.Equals('-') && !tile.Equals('1'))
             {
-                Vector3 vector = new Vector3(_x * 16 + xDelta * tWidth * 16 + iX * tWidth * 16 + 8, (ctm.height - _y) * 16 + yDelta * tHeight * 16 + iY * tHeight * 16 + 8);
+                Vector3 position = new Vector3(_x * 16 + xDelta * tWidth * 16 + iX * tWidth * 16 + 8, (ctm.height - _y) * 16 + yDelta * tHeight * 16 + iY * tHeight * 16 + 8);
 
                 if (char.IsNumber(tile))
                 {
                     switch (tile)
                     {
                         case '2':
-                            StateDispatcher.worldObjectManifesto.PlacePlayer(vector);
+                            StateDispatcher.worldObjectManifesto.PlacePlayer(position);
                             break;
                         case '3':
-                            StateDispatcher.worldObjectManifesto.PlaceExit(vector);
+                            StateDispatcher.worldObjectManifesto.PlaceExit(position);
                             break;
                         default:
-                            StateDispatcher.worldObjectManifesto.ParseObjectData(tile + string.Empty, vector, "BreakBoxes/");
+                            StateDispatcher.worldObjectManifesto.ParseObjectData(tile + string.Empty, position, "BreakBoxes/");
                             break;
                     }
                 }
@@ -359,10 +358,10 @@ public class BaseAreaGenerator
                 {
                     if (tile == 'z')
                     {
-                        vector.y -= 4f;
+                        position.y -= 4f;
                     }
 
-                    StateDispatcher.worldObjectManifesto.ParseObstacleData(tile + string.Empty, vector, areaPretext);
+                    StateDispatcher.worldObjectManifesto.ParseObstacleData(tile + string.Empty, position, areaPretext);
                 }
             }
         }
@@ -372,16 +371,16 @@ public class BaseAreaGenerator
     {
         for (int i = 0; i < charTileMatrix.matrix.Length; i++)
         {
-            int num = Mathf.FloorToInt(i / charTileMatrix.width);
-            int num2 = i - num * charTileMatrix.width;
+            int row = Mathf.FloorToInt(i / charTileMatrix.width);
+            int column = i - row * charTileMatrix.width;
 
             if (charTileMatrix.matrix[i] == '1')
             {
-                tileMap.SetTile(num2 + iX * tWidth, charTileMatrix.height - num + iY * tHeight, 0, 0);
+                tileMap.SetTile(column + iX * tWidth, charTileMatrix.height - row + iY * tHeight, 0, 0);
             }
             else
             {
-                tileMap.SetTile(num2 + iX * tWidth, charTileMatrix.height - num + iY * tHeight, 0, -1);
+                tileMap.SetTile(column + iX * tWidth, charTileMatrix.height - row + iY * tHeight, 0, -1);
             }
         }
 
@@ -405,9 +404,8 @@ public class BaseAreaGenerator
 
     public void GetPosition(int indexN, out int _x, out int _y)
     {
-        int width = charTileMatrix.width;
-        _y = Mathf.FloorToInt(indexN / width);
-        _x = indexN - _y * width;
+        _y = Mathf.FloorToInt(indexN / charTileMatrix.width);
+        _x = indexN - _y * charTileMatrix.width;
     }
 
     public char CheckNeighbor(int x, int y, int dirX, int dirY)
@@ -422,34 +420,34 @@ public class BaseAreaGenerator
             return value;
         }
 
-        string value2 = '\u2028'.ToString();
-        string chrStr = '\u2029'.ToString();
+        string lineSeparator = '\u2028'.ToString();
+        string paragraphSeparator = '\u2029'.ToString();
 
         return value.Replace("\r\n", string.Empty).Replace("\n", string.Empty).Replace("\r", string.Empty)
-            .Replace(value2, string.Empty)
-            .Replace(chrStr, string.Empty);
+            .Replace(lineSeparator, string.Empty)
+            .Replace(paragraphSeparator, string.Empty);
     }
 
     public string DrawMatrix(int width, int height, char[] matrix)
     {
-        string text = string.Empty;
-        string text2 = string.Empty;
+        string lines = string.Empty;
+        string tiles = string.Empty;
 
         for (int i = 0; i < width * height; i++)
         {
-            text += matrix[i];
-            text2 += matrix[i];
-            int num = Mathf.FloorToInt(i / width);
-            int num2 = i - num * width;
+            lines += matrix[i];
+            tiles += matrix[i];
+            int row = Mathf.FloorToInt(i / width);
+            int column = i - row * width;
 
-            if (num2 + 1 == width)
+            if (column + 1 == width)
             {
-                text += "\n";
+                lines += "\n";
             }
         }
 
-        Debug.Log(text);
+        Debug.Log(lines);
 
-        return text2;
+        return tiles;
     }
 }
