@@ -18,37 +18,37 @@ public class BackgroundSystem
     public void SetUpBackground(float width, string area)
     {
         GameObject gameObject = new GameObject("Batched");
-        UnityEngine.Rendering.SortingGroup component = gameObject.AddComponent<UnityEngine.Rendering.SortingGroup>();
-        component.sortingLayerName = "Default";
-        component.sortingOrder = -40;
+        UnityEngine.Rendering.SortingGroup sortingGroup = gameObject.AddComponent<UnityEngine.Rendering.SortingGroup>();
+        sortingGroup.sortingLayerName = "Default";
+        sortingGroup.sortingOrder = -40;
         layers = new List<SpriteRenderer>();
 
-        string text = "NegaJail";
+        string areaName = "NegaJail";
         if (area.Contains("Aviary"))
         {
-            text = "Aviary";
+            areaName = "Aviary";
         }
         else if (area.Contains("Ultra"))
         {
-            text = "UltraLightCity";
+            areaName = "UltraLightCity";
         }
 
-        string text2 = "AreasData/" + text + "/Background/";
-        string text3 = text2 + "Layer_";
+        string backgroundPath = "AreasData/" + areaName + "/Background/";
+        string layerPath = backgroundPath + "Layer_";
 
         for (int i = 0; i < 4; i++)
         {
-            SpriteRenderer spriteRenderer = UnityEngine.Object.Instantiate(Resources.Load<SpriteRenderer>(text3 + (i + 1)), Vector3.zero, Quaternion.identity);
+            SpriteRenderer spriteRenderer = UnityEngine.Object.Instantiate(Resources.Load<SpriteRenderer>(layerPath + (i + 1)), Vector3.zero, Quaternion.identity);
             spriteRenderer.size = new Vector2(width + width, 280f);
             spriteRenderer.transform.position = new Vector3(spriteRenderer.transform.position.x, 20f, 10f);
             spriteRenderer.sortingOrder = -400 - i;
 
             layers.Add(spriteRenderer);
-            spriteRenderer.transform.parent = component.transform;
+            spriteRenderer.transform.parent = sortingGroup.transform;
         }
 
-        bottom = UnityEngine.Object.Instantiate(Resources.Load<SpriteRenderer>(text2 + "bottom"), Vector3.zero, Quaternion.identity);
-        bottom.transform.parent = component.transform;
+        bottom = UnityEngine.Object.Instantiate(Resources.Load<SpriteRenderer>(backgroundPath + "bottom"), Vector3.zero, Quaternion.identity);
+        bottom.transform.parent = sortingGroup.transform;
 
         Vector3 position = bottom.transform.position;
         position.z = 0f;
@@ -56,29 +56,29 @@ public class BackgroundSystem
         bottom.sortingLayerName = "Objects";
         bottom.sortingOrder = 390;
 
-        int num = 50;
+        int bottomHeight = 50;
         if (area.Contains("Aviary"))
         {
-            num = 51;
+            bottomHeight = 51;
         }
         else if (area.Contains("Ultra"))
         {
-            num = 48;
+            bottomHeight = 48;
         }
 
-        bottom.size = new Vector3(width, num);
+        bottom.size = new Vector2(width, bottomHeight);
         bottom.transform.position = position;
 
-        GameObject gameObject2 = GameObject.FindGameObjectWithTag("ObjectsSortGroup");
-        layers[1].transform.parent = gameObject2.transform;
+        GameObject objectsSortGroup = GameObject.FindGameObjectWithTag("ObjectsSortGroup");
+        layers[1].transform.parent = objectsSortGroup.transform;
 
-        Vector3 position2 = layers[1].transform.position;
-        position2.y = -107f;
-        position2.z = 0f;
+        Vector3 layerPosition = layers[1].transform.position;
+        layerPosition.y = -107f;
+        layerPosition.z = 0f;
         layers[1].sortingLayerName = "Objects";
         layers[1].sortingOrder = 400;
         layers[1].color = new Color(1f, 1f, 1f, 0.5f);
-        layers[1].transform.position = position2;
+        layers[1].transform.position = layerPosition;
     }
 
     public void Update(Vector3 moveVelocity)
@@ -95,9 +95,9 @@ public class BackgroundSystem
             for (int i = 0; i < layers.Count; i++)
             {
                 Vector3 position = layers[i].transform.position;
-                Vector3 vector = position - moveVelocity * crawlSpeeds[i] * crawlModifier * StateDispatcher.timeStep;
-                vector.y = position.y;
-                layers[i].transform.position = vector;
+                Vector3 scrolledPosition = position - moveVelocity * crawlSpeeds[i] * crawlModifier * StateDispatcher.timeStep;
+                scrolledPosition.y = position.y;
+                layers[i].transform.position = scrolledPosition;
             }
         }
     }
