@@ -28,15 +28,15 @@ public class CollisionSolver
         Rect worldTile = default(Rect);
         int pointCount = 4;
         float deltaY = collisionBox.size.x / pointCount;
-        float num = collisionBox.size.y * 0.3f;
-        float num2 = velocity.x * timeStep;
-        int num3, num4;
-        tilemap.GetTileAtPosition(transform.position, out num3, out num4);
+        float margin = collisionBox.size.y * 0.3f;
+        float stepX = velocity.x * timeStep;
+        int bodyTileX, bodyTileY;
+        tilemap.GetTileAtPosition(transform.position, out bodyTileX, out bodyTileY);
 
         for (int i = 0; i < pointCount; i++)
         {
-            position.y = Mathf.Clamp(collisionBox.rectangleCollider.y + deltaY * i, collisionBox.rectangleCollider.y + num, collisionBox.rectangleCollider.y + collisionBox.size.y - num);
-            position.x = collisionBox.rectangleCollider.xMin + num2;
+            position.y = Mathf.Clamp(collisionBox.rectangleCollider.y + deltaY * i, collisionBox.rectangleCollider.y + margin, collisionBox.rectangleCollider.y + collisionBox.size.y - margin);
+            position.x = collisionBox.rectangleCollider.xMin + stepX;
 
             int tileIdAtPosition = tilemap.GetTileIdAtPosition(position, 0);
 
@@ -45,7 +45,7 @@ public class CollisionSolver
                 int tileX, tileY;
                 tilemap.GetTileAtPosition(position, out tileX, out tileY);
 
-                if (tileY == num4)
+                if (tileY == bodyTileY)
                 {
                     Vector3 tilePosition = tilemap.GetTilePosition(tileX, tileY);
                     worldTile.Set(tilePosition.x, tilePosition.y, 16f, 16f);
@@ -57,7 +57,7 @@ public class CollisionSolver
                 }
             }
 
-            position.x = collisionBox.rectangleCollider.xMax + num2;
+            position.x = collisionBox.rectangleCollider.xMax + stepX;
             tileIdAtPosition = tilemap.GetTileIdAtPosition(position, 0);
 
             if (tileIdAtPosition > -1)
@@ -65,7 +65,7 @@ public class CollisionSolver
                 int tileX2, tileY2;
                 tilemap.GetTileAtPosition(position, out tileX2, out tileY2);
 
-                if (tileY2 == num4)
+                if (tileY2 == bodyTileY)
                 {
                     Vector3 tilePosition2 = tilemap.GetTilePosition(tileX2, tileY2);
                     worldTile.Set(tilePosition2.x, tilePosition2.y, 16f, 16f);
@@ -84,25 +84,24 @@ public class CollisionSolver
         verticalDisplacement = 0f;
         Vector3 position = Vector3.zero;
         Rect worldTile = default(Rect);
-        int num = 5;
-        float deltaX = collisionBox.size.x / num;
-        float num2 = collisionBox.size.x * 0.3f;
-        float num3 = collisionBox.rectangleCollider.yMin + collisionBox.rectangleCollider.size.y * 0.5f;
-        float num4 = velocity.y * timeStep;
-        int num5, num6;
+        int columnCount = 5;
+        float deltaX = collisionBox.size.x / columnCount;
+        float margin = collisionBox.size.x * 0.3f;
+        float middleY = collisionBox.rectangleCollider.yMin + collisionBox.rectangleCollider.size.y * 0.5f;
+        int bodyTileX, bodyTileY;
 
-        tilemap.GetTileAtPosition(transform.position, out num5, out num6);
+        tilemap.GetTileAtPosition(transform.position, out bodyTileX, out bodyTileY);
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < columnCount; i++)
         {
-            position.x = Mathf.Clamp(collisionBox.rectangleCollider.xMin + deltaX * i, collisionBox.rectangleCollider.xMin + num2, collisionBox.rectangleCollider.xMax - num2);
+            position.x = Mathf.Clamp(collisionBox.rectangleCollider.xMin + deltaX * i, collisionBox.rectangleCollider.xMin + margin, collisionBox.rectangleCollider.xMax - margin);
 
             int pointCount = 6;
             float deltaY = collisionBox.rectangleCollider.size.y * 0.5f / pointCount;
 
             for (int j = 0; j < pointCount; j++)
             {
-                position.y = num3 - deltaY * j;
+                position.y = middleY - deltaY * j;
 
                 int tileIdAtPosition = tilemap.GetTileIdAtPosition(position, 0);
 
@@ -111,7 +110,7 @@ public class CollisionSolver
                     int tileX, tileY;
                     tilemap.GetTileAtPosition(position, out tileX, out tileY);
 
-                    if (tileX == num5)
+                    if (tileX == bodyTileX)
                     {
                         Vector3 tilePosition = tilemap.GetTilePosition(tileX, tileY);
                         worldTile.Set(tilePosition.x, tilePosition.y, 16f, 16f);
@@ -123,11 +122,11 @@ public class CollisionSolver
                 }
             }
 
-            deltaY = (collisionBox.rectangleCollider.yMax - num3) / pointCount;
+            deltaY = (collisionBox.rectangleCollider.yMax - middleY) / pointCount;
 
             for (int k = 0; k < pointCount; k++)
             {
-                position.y = num3 + deltaY * k;
+                position.y = middleY + deltaY * k;
 
                 int tileIdAtPosition2 = tilemap.GetTileIdAtPosition(position, 0);
 
@@ -136,7 +135,7 @@ public class CollisionSolver
                     int tileX2, tileY2;
                     tilemap.GetTileAtPosition(position, out tileX2, out tileY2);
 
-                    if (tileX2 == num5)
+                    if (tileX2 == bodyTileX)
                     {
                         Vector3 tilePosition2 = tilemap.GetTilePosition(tileX2, tileY2);
                         worldTile.Set(tilePosition2.x, tilePosition2.y, 16f, 16f);
@@ -153,18 +152,17 @@ public class CollisionSolver
     public void HandleTouchWalls(Transform transform, BoxCollisionMask collisionBox, Vector3 velocity, ref TouchContacts contactPoints)
     {
         Vector3 position = Vector3.zero;
-        Rect worldTile = default(Rect);
         int pointCount = 4;
         float deltaY = collisionBox.size.x / pointCount;
-        float num = collisionBox.size.y * 0.3f;
-        float num2 = velocity.x * timeStep;
-        int num3, num4;
-        tilemap.GetTileAtPosition(transform.position, out num3, out num4);
+        float margin = collisionBox.size.y * 0.3f;
+        float stepX = velocity.x * timeStep;
+        int bodyTileX, bodyTileY;
+        tilemap.GetTileAtPosition(transform.position, out bodyTileX, out bodyTileY);
 
         for (int i = 0; i < pointCount; i++)
         {
-            position.y = Mathf.Clamp(collisionBox.rectangleCollider.y + deltaY * i, collisionBox.rectangleCollider.y + num, collisionBox.rectangleCollider.y + collisionBox.size.y - num);
-            position.x = collisionBox.rectangleCollider.xMin + num2;
+            position.y = Mathf.Clamp(collisionBox.rectangleCollider.y + deltaY * i, collisionBox.rectangleCollider.y + margin, collisionBox.rectangleCollider.y + collisionBox.size.y - margin);
+            position.x = collisionBox.rectangleCollider.xMin + stepX;
 
             int tileIdAtPosition = tilemap.GetTileIdAtPosition(position, 0);
 
@@ -173,17 +171,15 @@ public class CollisionSolver
                 int tileX, tileY;
                 tilemap.GetTileAtPosition(position, out tileX, out tileY);
 
-                if (tileY == num4)
+                if (tileY == bodyTileY)
                 {
-                    Vector3 tilePosition = tilemap.GetTilePosition(tileX, tileY);
-                    worldTile.Set(tilePosition.x, tilePosition.y, 16f, 16f);
                     contactPoints.left = true;
                     contactPoints.canGrabWall = true;
                     return;
                 }
             }
 
-            position.x = collisionBox.rectangleCollider.xMax + num2;
+            position.x = collisionBox.rectangleCollider.xMax + stepX;
             tileIdAtPosition = tilemap.GetTileIdAtPosition(position, 0);
 
             if (tileIdAtPosition > -1)
@@ -191,10 +187,8 @@ public class CollisionSolver
                 int tileX2, tileY2;
                 tilemap.GetTileAtPosition(position, out tileX2, out tileY2);
 
-                if (tileY2 == num4)
+                if (tileY2 == bodyTileY)
                 {
-                    Vector3 tilePosition2 = tilemap.GetTilePosition(tileX2, tileY2);
-                    worldTile.Set(tilePosition2.x, tilePosition2.y, 16f, 16f);
                     contactPoints.right = true;
                     contactPoints.canGrabWall = true;
 
