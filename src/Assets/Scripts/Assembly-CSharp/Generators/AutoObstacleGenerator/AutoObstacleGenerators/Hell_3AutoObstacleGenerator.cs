@@ -5,21 +5,20 @@ public class Hell_3AutoObstacleGenerator : IAutoObstacleGenerator
 {
     public List<RoomChunk> GenerateObstacles(List<RoomChunk> originalChunks)
     {
-        List<RoomChunk> list = originalChunks;
-        char value = 'a';
+        char obstacle = 'a';
 
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < originalChunks.Count; i++)
         {
-            List<int> emptySpaces = GetEmptySpaces(i, list);
+            List<int> emptySpaces = GetEmptySpaces(i, originalChunks);
 
             if (emptySpaces.Count > 0)
             {
                 int index = Random.Range(0, emptySpaces.Count);
-                list[i].roomChunks.SetTile(value, emptySpaces[index]);
+                originalChunks[i].roomChunks.SetTile(obstacle, emptySpaces[index]);
             }
         }
 
-        return list;
+        return originalChunks;
     }
 
     public List<int> GetEmptySpaces(int roomNumber, List<RoomChunk> chunks)
