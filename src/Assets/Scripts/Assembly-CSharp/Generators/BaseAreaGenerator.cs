@@ -404,8 +404,7 @@ public class BaseAreaGenerator
 
     public void GetPosition(int indexN, out int _x, out int _y)
     {
-        _y = Mathf.FloorToInt(indexN / charTileMatrix.width);
-        _x = indexN - _y * charTileMatrix.width;
+        charTileMatrix.ConvertIndexToPosition(indexN, out _x, out _y);
     }
 
     public char CheckNeighbor(int x, int y, int dirX, int dirY)
