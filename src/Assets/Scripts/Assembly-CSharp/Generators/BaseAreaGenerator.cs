@@ -175,8 +175,6 @@ public class BaseAreaGenerator
             {
                 RoomChunk roomChunk = new RoomChunk(i, j, tWidth, tHeight);
 
-                roomChunk.x = i;
-                roomChunk.y = j;
                 template = RemoveLineEndings(template);
                 roomChunk.roomChunks = CharTileMatrix.ConvertStringToMatrix(tWidth, tHeight, template);
 
@@ -218,8 +216,6 @@ public class BaseAreaGenerator
 
                 RoomChunk roomChunk = new RoomChunk(i, j, tWidth, tHeight);
 
-                roomChunk.x = i;
-                roomChunk.y = j;
                 template = RemoveLineEndings(template);
 
                 Debug.Log(templateIndex);
